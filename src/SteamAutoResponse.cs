@@ -1,0 +1,122 @@
+using ChatterBotAPI;
+using System;
+using System.Text;
+using System.Threading;
+using System.Runtime.InteropServices;
+using Steam4NET;
+using Steam4Test;
+
+namespace Steam4Test
+{
+    public delegate void SteamMessageEvent(EChatEntryType msgType, CSteamID sender, CSteamID reciever, string message);
+    class Program
+    {
+
+
+        public static void Main()
+        {
+            Console.Title = "nightowl's bot v0.1 - Gran PC rev2";
+            Console.ForegroundColor = ConsoleColor.Red;
+            System.Collections.ArrayList arrList = new System.Collections.ArrayList();
+            Steamworks.Load(true);
+
+
+            ISteamClient006 client = Steamworks.CreateInterface<ISteamClient006>();
+            int pipe = client.CreateSteamPipe();
+            int user = client.ConnectToGlobalUser(pipe);
+            if (pipe == 0 || user == 0)
+            {
+                Console.WriteLine("Unable to get pipe or user!");
+                return;
+            }
+            ISteamUser004 steamUserInterface = client.GetISteamUser<ISteamUser004>(user, pipe);
+            ISteam003 steam = Steamworks.CreateSteamInterface<ISteam003>();
+
+            StringBuilder buildsteam = new StringBuilder();
+        	buildsteam.EnsureCapacity(256);
+            steam.GetVersion(buildsteam);
+            TSteamError SteamError = new TSteamError();
+            uint stringError = 0;
+            StringBuilder buy = new StringBuilder();
+            buy.EnsureCapacity(256);
+            steam.GetCurrentEmailAddress(buy, ref stringError, ref SteamError);
+            ulong steamid = steamUserInterface.GetSteamID();
+            ISteamFriends003 friends = client.GetISteamFriends<ISteamFriends003>(user, pipe);
+            ISteamFriends002 friends2 = client.GetISteamFriends<ISteamFriends002>(user, pipe);
+
+
+            ChatterBotFactory factory = new ChatterBotFactory();
+
+            ChatterBotType type = ChatterBotType.CLEVERBOT;
+
+            ChatterBot bot = factory.Create(type);
+
+            ChatterBotSession botSession = bot.CreateSession();
+
+
+            Console.WriteLine("Steam Auto Response by nightowl.");
+            Console.WriteLine("[nightowl]Enter Your bot's prefix (example: [afk]):");
+            string prefix = Console.ReadLine();
+
+            Console.WriteLine( "You've chosen the prefix\t\"" + prefix + "\"\r\nWaiting to receive messages.");
+            string admin = @"I'm nightowl bot, Created By nightowl.";
+            CallbackMsg_t callback1 = new CallbackMsg_t();
+
+            while (true)
+            {
+                Thread.Sleep(100);
+                if (Steamworks.GetCallback(pipe, ref callback1))
+                {
+                    Steamworks.FreeLastCallback(pipe);
+                    if (callback1.m_iCallback == 805)
+                    {
+                        FriendChatMsg_t data;
+                        try
+                        {
+                            data = MarshalObj<FriendChatMsg_t>(callback1.m_pubParam);
+                        }
+                        catch (Exception E)
+                        {
+                            Console.WriteLine("error: {0}", E.Message);
+                            continue;
+                        }
+                        byte[] dupe = new byte[1024];
+                        EChatEntryType chatEntryType;
+                        chatEntryType = EChatEntryType.k_EChatEntryTypeInvalid;
+                        int length = friends2.GetChatMessage(data.m_ulSender, data.m_iChatID, dupe, ref chatEntryType);
+                        if (chatEntryType == EChatEntryType.k_EChatEntryTypeChatMsg && length != 0)
+                        {
+                            string fxn = friends2.GetFriendPersonaName(data.m_ulSender);
+                            string time = DateTime.Now.ToString("MM/dd/yy (hh:mm:ss)");
+                            string message = Encoding.UTF8.GetString(dupe, 0, (int)length - 1);
+                            if (!string.IsNullOrEmpty(message))
+                            {
+
+                                string exfil = string.Join(" - ", fxn, time, message);
+
+
+
+
+                                Console.ForegroundColor = ConsoleColor.Gray;
+                                Console.WriteLine(exfil);
+                                string reply = prefix + ""
+                                                     + botSession.Think(message);
+                                if (reply.ToLower().Contains("asjd)_█Ñ7█njoj - snip -"))
+                                { reply = prefix + "" + admin; }
+                                Console.ForegroundColor = ConsoleColor.White;
+                                Console.WriteLine(reply);
+                                byte[] Reply = Encoding.ASCII.GetBytes(reply);
+                                friends2.SendMsgToFriend(data.m_ulSender, EChatEntryType.k_EChatEntryTypeChatMsg , Reply);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private static T MarshalObj<T>(IntPtr ptr) where T : struct
+        {
+            return (T)Marshal.PtrToStructure(ptr, typeof(T));
+        }
+    }
+}
