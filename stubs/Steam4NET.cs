@@ -62,11 +62,15 @@ namespace Steam4NET
             if (colon < 0)
                 return false;
             string name = line.Substring(0, colon).Trim();
-            if (!Names.Contains(name))
+            int sender = Names.IndexOf(name);
+            if (sender < 0)
+            {
+                sender = Names.Count;
                 Names.Add(name);
+            }
             Messages.Add(line.Substring(colon + 1).Trim());
             FriendChatMsg_t msg = new FriendChatMsg_t();
-            msg.m_ulSender = (ulong)Names.IndexOf(name);
+            msg.m_ulSender = (ulong)sender;
             msg.m_iChatID = Messages.Count - 1;
             Marshal.StructureToPtr(msg, param, false);
             callback.m_iCallback = 805;
