@@ -67,7 +67,8 @@ namespace Steam4Test
                 Thread.Sleep(100);
                 if (Steamworks.GetCallback(pipe, ref callback1))
                 {
-                    Steamworks.FreeLastCallback(pipe);
+                    if (callback1.m_iCallback != 805)
+                        Steamworks.FreeLastCallback(pipe);
                     if (callback1.m_iCallback == 805)
                     {
                         FriendChatMsg_t data;
@@ -79,6 +80,10 @@ namespace Steam4Test
                         {
                             Console.WriteLine("error: {0}", E.Message);
                             continue;
+                        }
+                        finally
+                        {
+                            Steamworks.FreeLastCallback(pipe);
                         }
                         byte[] dupe = new byte[1024];
                         EChatEntryType chatEntryType;
@@ -99,13 +104,22 @@ namespace Steam4Test
 
                                 Console.ForegroundColor = ConsoleColor.Gray;
                                 Console.WriteLine(exfil);
-                                string reply = prefix + ""
-                                                     + botSession.Think(message);
+                                string reply;
+                                try
+                                {
+                                    reply = prefix + ""
+                                                 + botSession.Think(message);
+                                }
+                                catch (Exception E)
+                                {
+                                    Console.WriteLine("error: {0}", E.Message);
+                                    continue;
+                                }
                                 if (reply.ToLower().Contains("asjd)_█Ñ7█njoj - snip -"))
                                 { reply = prefix + "" + admin; }
                                 Console.ForegroundColor = ConsoleColor.White;
                                 Console.WriteLine(reply);
-                                byte[] Reply = Encoding.ASCII.GetBytes(reply);
+                                byte[] Reply = Encoding.UTF8.GetBytes(reply);
                                 friends2.SendMsgToFriend(data.m_ulSender, EChatEntryType.k_EChatEntryTypeChatMsg , Reply);
                             }
                         }

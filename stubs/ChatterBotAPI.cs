@@ -1,5 +1,6 @@
 // Stand-in for the ChatterBotAPI library and the Cleverbot web service it talks to,
-// which can't be had here. A session asks the text it gets back to the speaker.
+// which can't be had here. A session asks the text it gets back to the speaker;
+// the next TimeOuts calls fail as the web service does when it doesn't answer.
 namespace ChatterBotAPI
 {
     public enum ChatterBotType
@@ -25,8 +26,15 @@ namespace ChatterBotAPI
 
     public class ChatterBotSession
     {
+        public static int TimeOuts;
+
         public string Think(string text)
         {
+            if (TimeOuts > 0)
+            {
+                TimeOuts--;
+                throw new System.Net.WebException("The operation has timed out.");
+            }
             return "Why do you say \"" + text + "\"?";
         }
     }

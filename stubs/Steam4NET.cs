@@ -1,6 +1,6 @@
 // Stand-in for the Steam client and its Steam4NET wrapper, which can't be had here.
 // Friends' chat messages come from standard input, one "Name: text" line each;
-// replies sent to a friend are written to standard error.
+// replies sent to a friend are written to standard error. Freeing a callback clears its data.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -80,6 +80,7 @@ namespace Steam4NET
 
         public static void FreeLastCallback(int pipe)
         {
+            Marshal.StructureToPtr(new FriendChatMsg_t(), param, false);
         }
     }
 

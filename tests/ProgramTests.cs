@@ -11,7 +11,8 @@ public class ProgramTests
     public void AnswersEachFriendsMessageWithPrefixedBotReply()
     {
         StringWriter output = new StringWriter(), sent = new StringWriter();
-        Console.SetIn(new StringReader("[afk]\nAlice: hello\nBob:\nCarol: how are you\n"));
+        ChatterBotAPI.ChatterBotSession.TimeOuts = 1;
+        Console.SetIn(new StringReader("[afk]\nDave: anyone there\nAlice: hello\nBob:\nCarol: ¿qué tal?\n"));
         Console.SetOut(output);
         Console.SetError(sent);
         MethodInfo main = Assembly.Load("SteamAutoResponse").EntryPoint;
@@ -23,9 +24,10 @@ public class ProgramTests
 
         Assert.Contains("You've chosen the prefix\t\"[afk]\"", output.ToString());
         Assert.Contains(" - hello", output.ToString());
+        Assert.Contains("error: The operation has timed out.", output.ToString());
         Assert.Equal(
             "sent to Alice: [afk]Why do you say \"hello\"?\n" +
-            "sent to Carol: [afk]Why do you say \"how are you\"?\n",
+            "sent to Carol: [afk]Why do you say \"¿qué tal?\"?\n",
             sent.ToString());
     }
 }
