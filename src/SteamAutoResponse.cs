@@ -32,14 +32,14 @@ namespace Steam4Test
             ISteamUser004 steamUserInterface = client.GetISteamUser<ISteamUser004>(user, pipe);
             ISteam003 steam = Steamworks.CreateSteamInterface<ISteam003>();
 
-            StringBuilder buildsteam = new StringBuilder();
-        	buildsteam.EnsureCapacity(256);
-            steam.GetVersion(buildsteam);
+            StringBuilder version = new StringBuilder();
+        	version.EnsureCapacity(256);
+            steam.GetVersion(version);
             TSteamError SteamError = new TSteamError();
-            uint stringError = 0;
-            StringBuilder buy = new StringBuilder();
-            buy.EnsureCapacity(256);
-            steam.GetCurrentEmailAddress(buy, ref stringError, ref SteamError);
+            uint emailLength = 0;
+            StringBuilder email = new StringBuilder();
+            email.EnsureCapacity(256);
+            steam.GetCurrentEmailAddress(email, ref emailLength, ref SteamError);
             ulong steamid = steamUserInterface.GetSteamID();
             ISteamFriends003 friends = client.GetISteamFriends<ISteamFriends003>(user, pipe);
             ISteamFriends002 friends2 = client.GetISteamFriends<ISteamFriends002>(user, pipe);
@@ -60,21 +60,21 @@ namespace Steam4Test
 
             Console.WriteLine( "You've chosen the prefix\t\"" + prefix + "\"\r\nWaiting to receive messages.");
             string admin = @"I'm nightowl bot, Created By nightowl.";
-            CallbackMsg_t callback1 = new CallbackMsg_t();
+            CallbackMsg_t callback = new CallbackMsg_t();
 
             while (true)
             {
                 Thread.Sleep(100);
-                if (Steamworks.GetCallback(pipe, ref callback1))
+                if (Steamworks.GetCallback(pipe, ref callback))
                 {
-                    if (callback1.m_iCallback != 805)
+                    if (callback.m_iCallback != 805)
                         Steamworks.FreeLastCallback(pipe);
-                    if (callback1.m_iCallback == 805)
+                    if (callback.m_iCallback == 805)
                     {
                         FriendChatMsg_t data;
                         try
                         {
-                            data = MarshalObj<FriendChatMsg_t>(callback1.m_pubParam);
+                            data = MarshalObj<FriendChatMsg_t>(callback.m_pubParam);
                         }
                         catch (Exception E)
                         {
@@ -85,25 +85,25 @@ namespace Steam4Test
                         {
                             Steamworks.FreeLastCallback(pipe);
                         }
-                        byte[] dupe = new byte[1024];
+                        byte[] buffer = new byte[1024];
                         EChatEntryType chatEntryType;
                         chatEntryType = EChatEntryType.k_EChatEntryTypeInvalid;
-                        int length = friends2.GetChatMessage(data.m_ulSender, data.m_iChatID, dupe, ref chatEntryType);
+                        int length = friends2.GetChatMessage(data.m_ulSender, data.m_iChatID, buffer, ref chatEntryType);
                         if (chatEntryType == EChatEntryType.k_EChatEntryTypeChatMsg && length != 0)
                         {
-                            string fxn = friends2.GetFriendPersonaName(data.m_ulSender);
+                            string senderName = friends2.GetFriendPersonaName(data.m_ulSender);
                             string time = DateTime.Now.ToString("MM/dd/yy (hh:mm:ss)");
-                            string message = Encoding.UTF8.GetString(dupe, 0, (int)length - 1);
+                            string message = Encoding.UTF8.GetString(buffer, 0, (int)length - 1);
                             if (!string.IsNullOrEmpty(message))
                             {
 
-                                string exfil = string.Join(" - ", fxn, time, message);
+                                string line = string.Join(" - ", senderName, time, message);
 
 
 
 
                                 Console.ForegroundColor = ConsoleColor.Gray;
-                                Console.WriteLine(exfil);
+                                Console.WriteLine(line);
                                 string reply;
                                 try
                                 {
@@ -119,8 +119,8 @@ namespace Steam4Test
                                 { reply = prefix + "" + admin; }
                                 Console.ForegroundColor = ConsoleColor.White;
                                 Console.WriteLine(reply);
-                                byte[] Reply = Encoding.UTF8.GetBytes(reply);
-                                friends2.SendMsgToFriend(data.m_ulSender, EChatEntryType.k_EChatEntryTypeChatMsg , Reply);
+                                byte[] replyBytes = Encoding.UTF8.GetBytes(reply);
+                                friends2.SendMsgToFriend(data.m_ulSender, EChatEntryType.k_EChatEntryTypeChatMsg , replyBytes);
                             }
                         }
                     }
