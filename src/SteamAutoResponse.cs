@@ -93,7 +93,7 @@ namespace Steam4Test
                         {
                             string senderName = friends2.GetFriendPersonaName(data.m_ulSender);
                             string time = DateTime.Now.ToString("MM/dd/yy (hh:mm:ss)");
-                            string message = Encoding.UTF8.GetString(buffer, 0, (int)length - 1);
+                            string message = Encoding.UTF8.GetString(buffer, 0, length - 1);
                             if (!string.IsNullOrEmpty(message))
                             {
 
@@ -107,8 +107,7 @@ namespace Steam4Test
                                 string reply;
                                 try
                                 {
-                                    reply = prefix + ""
-                                                 + botSession.Think(message);
+                                    reply = prefix + botSession.Think(message);
                                 }
                                 catch (Exception E)
                                 {
@@ -116,7 +115,7 @@ namespace Steam4Test
                                     continue;
                                 }
                                 if (reply.ToLower().Contains("asjd)_█Ñ7█njoj - snip -"))
-                                { reply = prefix + "" + admin; }
+                                { reply = prefix + admin; }
                                 Console.ForegroundColor = ConsoleColor.White;
                                 Console.WriteLine(reply);
                                 byte[] replyBytes = Encoding.UTF8.GetBytes(reply);
