@@ -67,8 +67,6 @@ namespace Steam4Test
                 Thread.Sleep(100);
                 if (Steamworks.GetCallback(pipe, ref callback))
                 {
-                    if (callback.m_iCallback != 805)
-                        Steamworks.FreeLastCallback(pipe);
                     if (callback.m_iCallback == 805)
                     {
                         FriendChatMsg_t data;
@@ -123,6 +121,8 @@ namespace Steam4Test
                             }
                         }
                     }
+                    else
+                        Steamworks.FreeLastCallback(pipe);
                 }
             }
         }
